@@ -209,7 +209,7 @@ namespace SSD
         private void btnSelectedAll_Click(object sender, EventArgs e)
         {
             // All 32 channels are forced to the toggled state, whatever their individual checks
-            // were. Nothing is saved and no refresh is requested here.
+            // were. Nothing is saved.
             IsSelectedAll = !IsSelectedAll;
             btnSelectedAll.BackColor = IsSelectedAll ? Color.Lime : Color.Gray;
 
@@ -221,12 +221,15 @@ namespace SSD
                 GV_PowerFreq.channelData[index].Visible = IsSelectedAll;
                 index++;
             }
+
+            GV_PowerFreq.RequestRefresh();
+            GV_FreqTime.RequestRefresh();
         }
 
         private void buttonHelp_Click(object sender, EventArgs e)
         {
-            DatalogHelpForm form = new DatalogHelpForm();
-            form.ShowDialog();
+            using (DatalogHelpForm form = new DatalogHelpForm())
+                form.ShowDialog();
         }
 
         private void btnShowMetricLine_Click(object sender, EventArgs e)

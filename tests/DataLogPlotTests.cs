@@ -152,8 +152,16 @@ public class DataLogPlotTests
     {
         DataLogPlot plot = FirstStart();
         Button selectAll = Field<Button>(plot, "btnSelectedAll");
+        bool redrawn = false;
 
-        Raise(selectAll, "OnClick", EventArgs.Empty);
+        using (Form host = new Form())
+        {
+            host.Controls.Add(plot);
+            host.Show();
+            Graphs(plot)[0].Invalidated += delegate { redrawn = true; };
+            Raise(selectAll, "OnClick", EventArgs.Empty);
+        }
+        Assert.True(redrawn);
         Assert.Equal(Color.Lime, selectAll.BackColor);
         Assert.True(ChannelButton(plot, 31).Checked);
         Assert.All(Graphs(plot), graph => Assert.All(graph.channelData, channel => Assert.True(channel.Visible)));
