@@ -67,7 +67,7 @@ namespace SSD
 
         private void initializeChannelCheckButtons()
         {
-            int startX = 0 + 2, startY = 0 + 2;
+            int startX = 2, startY = 2;
             int width = 110, height = 35;
 
             CheckColorButton button;
@@ -98,7 +98,7 @@ namespace SSD
                 button.Text = String.Format("Channel {0}", i);
                 // For example, Color.Red.ToArgb() is -65536 and is stored as "-65536".
                 // Convert.ToInt32 followed by FromArgb restores the same colour.
-                button.Color = System.Drawing.Color.FromArgb(Convert.ToInt32(colorString[i]));
+                button.Color = Color.FromArgb(Convert.ToInt32(colorString[i]));
                 // Matches bool.ToString(), which is what applyButton_Click writes.
                 button.Checked = (selectedString[i] == "True");
                 channelCheckButtons[i] = button;
@@ -308,11 +308,11 @@ namespace SSD
             // 
             // GV_FreqTime
             // 
-            GV_FreqTime.AxisFont = new Font("Arial Narrow", 8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            GV_FreqTime.AxisLineColor = Color.FromArgb(((int)(((byte)(180)))), ((int)(((byte)(180)))), ((int)(((byte)(180)))));
-            GV_FreqTime.AxisSelectTextBackgroundColor = Color.FromArgb(((int)(((byte)(189)))), ((int)(((byte)(52)))), ((int)(((byte)(0)))));
+            GV_FreqTime.AxisFont = new Font("Arial Narrow", 8F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            GV_FreqTime.AxisLineColor = Color.FromArgb(180, 180, 180);
+            GV_FreqTime.AxisSelectTextBackgroundColor = Color.FromArgb(189, 52, 0);
             GV_FreqTime.AxisSelectTextColor = Color.White;
-            GV_FreqTime.AxisTextColor = Color.FromArgb(((int)(((byte)(180)))), ((int)(((byte)(180)))), ((int)(((byte)(180)))));
+            GV_FreqTime.AxisTextColor = Color.FromArgb(180, 180, 180);
             GV_FreqTime.BackColor = SystemColors.ActiveCaptionText;
             GV_FreqTime.Dock = DockStyle.Fill;
             GV_FreqTime.GraphType = GRAPHDATATYPE.GRAPH_TIME;
@@ -347,10 +347,10 @@ namespace SSD
             // GV_PowerFreq
             // 
             GV_PowerFreq.AxisFont = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            GV_PowerFreq.AxisLineColor = Color.FromArgb(((int)(((byte)(180)))), ((int)(((byte)(180)))), ((int)(((byte)(180)))));
-            GV_PowerFreq.AxisSelectTextBackgroundColor = Color.FromArgb(((int)(((byte)(189)))), ((int)(((byte)(52)))), ((int)(((byte)(0)))));
+            GV_PowerFreq.AxisLineColor = Color.FromArgb(180, 180, 180);
+            GV_PowerFreq.AxisSelectTextBackgroundColor = Color.FromArgb(189, 52, 0);
             GV_PowerFreq.AxisSelectTextColor = Color.White;
-            GV_PowerFreq.AxisTextColor = Color.FromArgb(((int)(((byte)(180)))), ((int)(((byte)(180)))), ((int)(((byte)(180)))));
+            GV_PowerFreq.AxisTextColor = Color.FromArgb(180, 180, 180);
             GV_PowerFreq.BackColor = SystemColors.ActiveCaptionText;
             GV_PowerFreq.Dock = DockStyle.Fill;
             GV_PowerFreq.GraphType = GRAPHDATATYPE.GRAPH_SINGLE;
