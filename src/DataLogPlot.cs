@@ -16,7 +16,7 @@ namespace SSD
         private GraphViewControl GV_FreqTime;
         private TabPage tabPage4;
         private GraphViewControl GV_PowerFreq;
-        private Button button1;
+        private Button applyButton;
         private Button buttonHelp;
         private Button btnSelectedAll;
         private Button btnShowMetricLine;
@@ -266,7 +266,7 @@ namespace SSD
             GV_FreqTime = new GraphViewControl();
             tabPage4 = new TabPage();
             GV_PowerFreq = new GraphViewControl();
-            button1 = new Button();
+            applyButton = new Button();
             buttonHelp = new Button();
             btnSelectedAll = new Button();
             btnShowMetricLine = new Button();
@@ -371,17 +371,17 @@ namespace SSD
             GV_PowerFreq.YAxisStep = 60F;
             GV_PowerFreq.YUnit = 50L;
             // 
-            // button1
+            // applyButton
             // 
-            button1.Font = new Font("Segoe UI", 14.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            button1.Location = new Point(5, 5);
-            button1.Margin = new Padding(5, 5, 5, 5);
-            button1.Name = "button1";
-            button1.Size = new Size(126, 56);
-            button1.TabIndex = 4;
-            button1.Text = "Apply";
-            button1.UseVisualStyleBackColor = true;
-            button1.Click += applyButton_Click;
+            applyButton.Font = new Font("Segoe UI", 14.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            applyButton.Location = new Point(5, 5);
+            applyButton.Margin = new Padding(5, 5, 5, 5);
+            applyButton.Name = "applyButton";
+            applyButton.Size = new Size(126, 56);
+            applyButton.TabIndex = 4;
+            applyButton.Text = "Apply";
+            applyButton.UseVisualStyleBackColor = true;
+            applyButton.Click += applyButton_Click;
             // 
             // buttonHelp
             // 
@@ -433,7 +433,7 @@ namespace SSD
             Controls.Add(btnShowMetricLine);
             Controls.Add(btnSelectedAll);
             Controls.Add(buttonHelp);
-            Controls.Add(button1);
+            Controls.Add(applyButton);
             Controls.Add(tabControl1);
             Controls.Add(panelChannels);
             Font = new Font("Arial Narrow", 8F, FontStyle.Regular, GraphicsUnit.Point, 0);

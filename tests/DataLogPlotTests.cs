@@ -77,7 +77,7 @@ public class DataLogPlotTests
         DataLogPlot plot = FirstStart();
         ChannelButton(plot, 3).Color = Color.Blue;
         ChannelButton(plot, 3).Checked = true;
-        Raise(Field<Button>(plot, "button1"), "OnClick", EventArgs.Empty);
+        Raise(Field<Button>(plot, "applyButton"), "OnClick", EventArgs.Empty);
 
         Settings.Default.Reload();
         DataLogPlot next = StartedPlot();
